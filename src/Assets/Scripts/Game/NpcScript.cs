@@ -1,8 +1,5 @@
 using UnityEngine;
-using fly.manager;
 using System;
-using fly.events;
-using fly.game;
 //角色移动挂载脚本
 public class NpcScript : MonoBehaviour
 {
