@@ -25,6 +25,12 @@ public static class Program
         Host.output = output;
         Scenes.Register();
         SceneManager.LoadScene("Boot");
+        Run(input, output);
+    }
+
+    // Plays the commands until they end or the game quits.
+    public static void Run(TextReader input, TextWriter output)
+    {
         string line;
         while (!Host.quit && (line = input.ReadLine()) != null)
         {
@@ -120,7 +126,7 @@ public static class Program
                 continue;
             }
             string role = go.GetComponent<MainRoleController>() ? "player" : go.GetComponent<NpcScript>() ? "npc" : go.GetComponent<RoleController>() ? "runner" : "role";
-            output.WriteLine(role + " " + go.name + " at " + go.transform.position + " " + animator.state);
+            output.WriteLine((role + " " + go.name + " at " + go.transform.position + " " + animator.state).TrimEnd());
         }
         foreach (GameObject go in Host.objects)
         {

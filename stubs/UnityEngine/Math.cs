@@ -219,16 +219,21 @@ namespace UnityEngine
     public static class Random
     {
         // A fixed seed: a run plays the same way each time.
-        static System.Random source = new System.Random(1);
+        static System.Random source;
+
+        static System.Random Source
+        {
+            get { return source ?? (source = new System.Random(1)); }
+        }
 
         public static int Range(int minInclusive, int maxExclusive)
         {
-            return maxExclusive <= minInclusive ? minInclusive : source.Next(minInclusive, maxExclusive);
+            return maxExclusive <= minInclusive ? minInclusive : Source.Next(minInclusive, maxExclusive);
         }
 
         public static float Range(float minInclusive, float maxInclusive)
         {
-            return minInclusive + (float)source.NextDouble() * (maxInclusive - minInclusive);
+            return minInclusive + (float)Source.NextDouble() * (maxInclusive - minInclusive);
         }
     }
 }
