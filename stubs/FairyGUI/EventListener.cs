@@ -1,5 +1,4 @@
 // Stand-in for FairyGUI's EventListener: the callbacks of one event (here a tap).
-using System;
 using System.Collections.Generic;
 
 namespace FairyGUI
@@ -17,10 +16,6 @@ namespace FairyGUI
 
         public void Add(EventCallback0 callback)
         {
-            if (callback == null)
-            {
-                throw new ArgumentNullException(nameof(callback));
-            }
             if (!callbacks.Contains(callback))
             {
                 callbacks.Add(callback);

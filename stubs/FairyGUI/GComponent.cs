@@ -11,14 +11,7 @@ namespace FairyGUI
 
         public GObject GetChild(string name)
         {
-            foreach (GObject child in children)
-            {
-                if (child.name == name)
-                {
-                    return child;
-                }
-            }
-            return null;
+            return children.Find(child => child.name == name);
         }
 
         public GObject GetChildAt(int index)
@@ -28,14 +21,7 @@ namespace FairyGUI
 
         public Controller GetController(string name)
         {
-            foreach (Controller controller in controllers)
-            {
-                if (controller.name == name)
-                {
-                    return controller;
-                }
-            }
-            return null;
+            return controllers.Find(controller => controller.name == name);
         }
 
         internal void AddChild(GObject child)

@@ -1,6 +1,4 @@
 // Stand-in for FairyGUI's GList: a component whose children are items built from one item view.
-using System;
-
 namespace FairyGUI
 {
     public delegate void ListItemRenderer(int index, GObject item);
@@ -15,13 +13,8 @@ namespace FairyGUI
         // Keeps the existing items (and their tap callbacks), adds or removes at the end, then renders each.
         public int numItems
         {
-            get { return children.Count; }
             set
             {
-                if (value < 0)
-                {
-                    throw new ArgumentOutOfRangeException(nameof(value));
-                }
                 while (children.Count < value)
                 {
                     AddChild(UIView.Load(itemFolder, itemView));

@@ -20,11 +20,7 @@ namespace FairyGUI
 
         public bool visible { get; set; }
 
-        public float x { get; set; }
-
         public float y { get; set; }
-
-        public float width { get; set; }
 
         public float height { get; set; }
 

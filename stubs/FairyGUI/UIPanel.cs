@@ -8,7 +8,7 @@ namespace FairyGUI
 {
     public class UIPanel : UnityEngine.MonoBehaviour
     {
-        static readonly List<UIPanel> panels = new List<UIPanel>();
+        static List<UIPanel> panels = new List<UIPanel>();
 
         public string packageName;
         public string componentName;
@@ -20,15 +20,9 @@ namespace FairyGUI
         {
             get
             {
-                if (_ui == null || !ReferenceEquals(_ui.panel, this))
+                if (_ui == null)
                 {
-                    Register();
-                    string folder = Path.Combine(UnityEngine.Application.dataPath, "Resources", "UI", packageName);
-                    _ui = UIView.Load(folder, componentName) as GComponent;
-                    if (_ui == null)
-                    {
-                        throw new InvalidDataException(componentName + ".xml: the root of a panel must be a component");
-                    }
+                    _ui = (GComponent)UIView.Load(Path.Combine(UnityEngine.Application.dataPath, "Resources", "UI", packageName), componentName);
                     _ui.panel = this;
                 }
                 return _ui;
@@ -37,15 +31,7 @@ namespace FairyGUI
 
         void Awake()
         {
-            Register();
-        }
-
-        void Register()
-        {
-            if (!panels.Contains(this))
-            {
-                panels.Add(this);
-            }
+            panels.Add(this);
         }
 
         // The live panels whose GameObject is active in hierarchy, in the order they were created.

@@ -95,7 +95,7 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Vector3 normal;
-        public float distance;
+        internal float distance;
         public Collider collider;
     }
 
