@@ -48,7 +48,7 @@ public static class Program
         switch (c[0])
         {
             case "wait":
-                Host.Run(Seconds(c[1]));
+                Host.Run(Number(c[1]));
                 break;
             case "click":
                 Click(c[1], output);
@@ -58,8 +58,8 @@ public static class Program
                 Input.mousePosition = new Vector3(360, 640, 0);
                 Input.touch = true;
                 Host.Frame();
-                Input.mousePosition = new Vector3(360 + Seconds(c[1]), 640, 0);
-                Host.Run(Seconds(c[2]));
+                Input.mousePosition = new Vector3(360 + Number(c[1]), 640, 0);
+                Host.Run(Number(c[2]));
                 Input.touch = false;
                 Host.Frame();
                 break;
@@ -68,7 +68,7 @@ public static class Program
                 {
                     Input.keys.Add(Enum.Parse<KeyCode>(key, true));
                 }
-                Host.Run(Seconds(c[2]));
+                Host.Run(Number(c[2]));
                 Input.keys.Clear();
                 Host.Frame();
                 break;
@@ -87,7 +87,7 @@ public static class Program
         }
     }
 
-    static float Seconds(string number)
+    static float Number(string number)
     {
         return float.Parse(number, CultureInfo.InvariantCulture);
     }

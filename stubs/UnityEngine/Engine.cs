@@ -270,8 +270,6 @@ namespace UnityEngine
         public float progress { get; internal set; }
 
         public bool allowSceneActivation { get; set; }
-
-        public bool isDone { get; internal set; }
     }
 }
 
@@ -294,7 +292,7 @@ namespace UnityEngine.SceneManagement
         {
             foreach (GameObject go in Host.objects.ToArray())
             {
-                if (go.transform.parent == null && !go.transform.root.gameObject.dontDestroy)
+                if (go.transform.parent == null && !go.dontDestroy)
                 {
                     Host.DestroyNow(go);
                 }
@@ -315,7 +313,6 @@ namespace UnityEngine.SceneManagement
                 loading = null;
                 LoadScene(done.scene);
                 done.progress = 1;
-                done.isDone = true;
             }
         }
     }

@@ -44,26 +44,12 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         internal Vector3 velocity;
-        internal float mass = 1;
         internal readonly List<Collider> touching = new List<Collider>();
 
+        // A mass of 1: a force is an acceleration, an impulse a change of velocity.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            switch (mode)
-            {
-                case ForceMode.Force:
-                    velocity += force / mass * Time.deltaTime;
-                    break;
-                case ForceMode.Acceleration:
-                    velocity += force * Time.deltaTime;
-                    break;
-                case ForceMode.Impulse:
-                    velocity += force / mass;
-                    break;
-                default:
-                    velocity += force;
-                    break;
-            }
+            velocity += mode == ForceMode.Force || mode == ForceMode.Acceleration ? force * Time.deltaTime : force;
         }
     }
 
