@@ -28,6 +28,13 @@ public class RulesTests
         EventManager.GameUserInfoRun(UserInfoEventType.UserInfoEvent_SkinToMain, 4);
         EventManager.GameRun(EventType.EndGame, 5);
         Assert.Equal(new[] { "first 1", "second 1", "first 2", "second 3" }, heard);
+        // The event module's copy, which also posts to the notification centre: each handler still runs once.
+        heard.Clear();
+        module::EventManager.GameOn(EventType.StartGame, first);
+        module::EventManager.GameRun(EventType.StartGame, 6);
+        module::EventManager.GameOff(EventType.StartGame, first);
+        module::EventManager.GameRun(EventType.StartGame, 7);
+        Assert.Equal(new[] { "first 6" }, heard);
     }
 
     static DataManager FreshDataManager(string prefs)

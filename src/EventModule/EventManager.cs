@@ -40,14 +40,11 @@ public class EventManager
             }
         }
 
+        NotificationMgr.RemoveNotification(key.ToString(), ev);
     }
     public static void GameRun(EventType key, object obj = null)
     {
-        if (eventDic.ContainsKey(key))
-        {
-            eventDic[key](obj);
-        }
-
+        // 关注者都已登记在通知中心, 由它调用一次
         NotificationMgr.PostNotification(key.ToString(), obj);
     }
 

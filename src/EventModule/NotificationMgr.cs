@@ -16,6 +16,18 @@ namespace Notifications
             notificationDic[name].Add(dele);
         }
 
+        public static void RemoveNotification(string name, EventDele dele)
+        {
+            if (notificationDic.ContainsKey(name))
+            {
+                int index = notificationDic[name].FindLastIndex(d => d == dele);
+                if (index >= 0)
+                {
+                    notificationDic[name].RemoveAt(index);
+                }
+            }
+        }
+
         public static void PostNotification(string name, object obj = null)
         {
             if (notificationDic.ContainsKey(name))
