@@ -21,7 +21,6 @@ public static class Program
     // Boots the game and plays the commands until they end or the game quits.
     public static void Play(TextReader input, TextWriter output)
     {
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Host.output = output;
         Scenes.Register();
         SceneManager.LoadScene("Boot");

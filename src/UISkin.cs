@@ -53,6 +53,11 @@ public class UISkin : MonoBehaviour
         EventManager.GameUserInfoOn(UserInfoEventType.UserInfoEvent_SkinToMain, UserInfoEvent_SkinToMainFun);
 
     }
+    void OnDestroy()
+    {
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_MainToSkin, UserInfoEvent_MainToSkinFun);
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_SkinToMain, UserInfoEvent_SkinToMainFun);
+    }
     void btn_homeFun() 
     {
         SoundManager.getMe().PlayButton();

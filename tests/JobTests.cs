@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -18,6 +19,8 @@ public class JobTests
     [Fact]
     public void LoadScreenLoadsTheGameThenOpensTheMainScene()
     {
+        // A phone whose locale writes decimals with a comma reads the config's dot decimals all the same.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         string[] screens = Screens(Game.Play(Game.Prefs(), "wait 1\nshow\nwait 6\nshow"));
         Assert.Contains("[UILoad]\n  pro_bar value=", screens[0]);
         Assert.DoesNotContain("[UILoad]", screens[1]);
@@ -27,6 +30,8 @@ public class JobTests
         Assert.Equal(new[] { 1, 2, 3 }, RoleCFG.dict.Keys);
         Assert.Equal(new[] { 1, 2, 3, 4 }, NpcCFG.dict.Keys);
         Assert.Equal(new[] { 1, 2, 3 }, LevelCFG.dict.Keys);
+        Assert.Equal(1.5f, BuildCFG.dict["panel_jump"].buffz);
+        Assert.Equal(new Vector3(0, 10.5f, -1), LevelCFG.dict[1].roleinitpos.GetoffsetPos());
         foreach (string prefab in new[] { "startPlane", "endPlane", "jiantou", "yanhua", "win_xian", "jiasulizi", "tanse_bai", "tanse_huang", "road_gap", "road_wall", "road_boost" })
         {
             Assert.NotNull(ResourcesManager.getMe().GetPrefabs(prefab));
@@ -105,6 +110,9 @@ public class JobTests
         Assert.Contains("player 1 at (0.00, 10.00, -1.00) stand", screens[1]);
         Assert.Equal(2, DataManager.getMe().UserLevel);
         Assert.Equal(new[] { "road_wall", "road_gap", "road_boost" }, MapManager.getMe().m_CurLevelMapList);
+        // The main scene opened again after the tools scene: the finish is answered once, as in the first.
+        screens = Screens(Game.Play(Game.Prefs(), Boot + "scene Tools\nscene MainScene\nwait 1\n" + Race + "show"));
+        Assert.Contains("RewardBtn", screens[0]);
     }
 
     [Fact]

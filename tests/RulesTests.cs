@@ -63,6 +63,7 @@ public class RulesTests
         string prefs = Game.Prefs();
         DataManager data = FreshDataManager(prefs);
         Assert.Equal("存储成功", data.SetUserHasRole(3));
+        Assert.Equal("已经拥有", data.SetUserHasRole(3));
         Assert.Equal("已经拥有", data.SetUserHasRole(1));
         data.AddUserRoleAdInfo(2, 1);
         data.AddUserRoleAdInfo(2, 1);

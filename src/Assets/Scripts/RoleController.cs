@@ -1,4 +1,4 @@
-using System; using UnityEngine; using Random = UnityEngine.Random;
+using System; using System.Globalization; using UnityEngine; using Random = UnityEngine.Random;
 
 public class RoleController : MonoBehaviour
 {
@@ -39,8 +39,8 @@ public class RoleController : MonoBehaviour
     {
         m_rigidbody = this.GetComponent<Rigidbody>();
         m_animator = this.GetComponent<Animator>();
-        _huadongSpeedX = Mathf.Abs(float.Parse(GameCFG.dict[4].value));
-        _huadongClimbSpeedX = Mathf.Abs(float.Parse(GameCFG.dict[5].value));
+        _huadongSpeedX = Mathf.Abs(float.Parse(GameCFG.dict[4].value, CultureInfo.InvariantCulture));
+        _huadongClimbSpeedX = Mathf.Abs(float.Parse(GameCFG.dict[5].value, CultureInfo.InvariantCulture));
     }
 
     RoleActions NowRoleActions

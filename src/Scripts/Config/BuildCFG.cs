@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -22,10 +23,10 @@ public class BuildCFG : MonoBehaviour
             {
                 BuildCFG wa = new BuildCFG();
                 wa.name = info[0];
-                wa.buffx = float.Parse(info[1]);
-                wa.buffy = float.Parse(info[2]);
-                wa.buffz = float.Parse(info[3]);
-                wa.time = float.Parse(info[4]);
+                wa.buffx = float.Parse(info[1], CultureInfo.InvariantCulture);
+                wa.buffy = float.Parse(info[2], CultureInfo.InvariantCulture);
+                wa.buffz = float.Parse(info[3], CultureInfo.InvariantCulture);
+                wa.time = float.Parse(info[4], CultureInfo.InvariantCulture);
                 dict.Add(wa.name, wa);
                 vec.Add(wa);
             }

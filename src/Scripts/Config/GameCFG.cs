@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -16,10 +17,10 @@ public string value;
         foreach (string w in words)
         {
             string[] info = w.Split('&');
-            if (!dict.ContainsKey(float.Parse(info[0])))
+            if (!dict.ContainsKey(float.Parse(info[0], CultureInfo.InvariantCulture)))
             {
                 GameCFG wa = new GameCFG();
-wa.id = float.Parse(info[0]);
+wa.id = float.Parse(info[0], CultureInfo.InvariantCulture);
 wa.value = (info[1]);
 dict.Add(wa.id, wa);
                 vec.Add(wa);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class LevelCFG : MonoBehaviour
@@ -56,7 +57,7 @@ public class RoleInitPos
     public Vector3 GetoffsetPos()
     {
         string[] m_pos = offsetPos.Split('|');
-        return new Vector3(float.Parse(m_pos[0]), float.Parse(m_pos[1]), float.Parse(m_pos[2]));
+        return new Vector3(float.Parse(m_pos[0], CultureInfo.InvariantCulture), float.Parse(m_pos[1], CultureInfo.InvariantCulture), float.Parse(m_pos[2], CultureInfo.InvariantCulture));
     }
 }
 
@@ -71,7 +72,7 @@ public class NPCRoleInfo {
 	public Vector3 GetoffsetPos()
 	{
 		string[] m_pos = offsetPos.Split('|');
-		return new Vector3(float.Parse(m_pos[0]),float.Parse(m_pos[1]),float.Parse(m_pos[2]));
+		return new Vector3(float.Parse(m_pos[0], CultureInfo.InvariantCulture),float.Parse(m_pos[1], CultureInfo.InvariantCulture),float.Parse(m_pos[2], CultureInfo.InvariantCulture));
 	}
 }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -20,9 +21,9 @@ public class LotteryCFG : MonoBehaviour
             {
                 LotteryCFG wa = new LotteryCFG();
                 wa.id = int.Parse(info[0]);
-                wa.type = float.Parse(info[1]);
+                wa.type = float.Parse(info[1], CultureInfo.InvariantCulture);
                 wa.value = (info[2]);
-                wa.weight = float.Parse(info[3]);
+                wa.weight = float.Parse(info[3], CultureInfo.InvariantCulture);
                 dict.Add(wa.id, wa);
                 vec.Add(wa);
             }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -43,18 +44,18 @@ public class NpcCFG : MonoBehaviour
                 wa.id = int.Parse(info[0]);
                 wa.name = (info[1]);
 
-                wa.speed = float.Parse(info[2]);
+                wa.speed = float.Parse(info[2], CultureInfo.InvariantCulture);
                 wa.frontjump = JsonUtility.FromJson<Vector3>(info[3]);
                 wa.leftjump = JsonUtility.FromJson<Vector3>(info[4]);
                 wa.rightjump = JsonUtility.FromJson<Vector3>(info[5]);
-                wa.upclimb = float.Parse(info[6]);
+                wa.upclimb = float.Parse(info[6], CultureInfo.InvariantCulture);
                 wa.slideclimb = JsonUtility.FromJson<Vector3>(info[7]);
 
-                wa.jump_left = float.Parse(info[8]);
-                wa.jump_right = float.Parse(info[9]);
-                wa.start_ahead = float.Parse(info[10]);
-                wa.distance = float.Parse(info[11]);
-                wa.gravity = float.Parse(info[12]);
+                wa.jump_left = float.Parse(info[8], CultureInfo.InvariantCulture);
+                wa.jump_right = float.Parse(info[9], CultureInfo.InvariantCulture);
+                wa.start_ahead = float.Parse(info[10], CultureInfo.InvariantCulture);
+                wa.distance = float.Parse(info[11], CultureInfo.InvariantCulture);
+                wa.gravity = float.Parse(info[12], CultureInfo.InvariantCulture);
 
                 dict.Add(wa.id, wa);
                 vec.Add(wa);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -37,16 +38,16 @@ static public Dictionary<int, RoleCFG> dict = new Dictionary<int, RoleCFG>();
                 RoleCFG wa = new RoleCFG();
                 wa.id = int.Parse(info[0]);
                 wa.name = (info[1]);
-                wa.speed = float.Parse(info[2]);
+                wa.speed = float.Parse(info[2], CultureInfo.InvariantCulture);
                 wa.frontjump = JsonUtility.FromJson<Vector3>(info[3]);
                 wa.leftjump = JsonUtility.FromJson<Vector3>(info[4]);
                 wa.rightjump = JsonUtility.FromJson<Vector3>(info[5]);
-                wa.upclimb = float.Parse(info[6]);
+                wa.upclimb = float.Parse(info[6], CultureInfo.InvariantCulture);
                 wa.slideclimb = JsonUtility.FromJson<Vector3>(info[7]);
-                wa.getState = float.Parse(info[8]);
+                wa.getState = float.Parse(info[8], CultureInfo.InvariantCulture);
                 wa.need = int.Parse(info[9]);
                 wa.icon = info[10];
-                wa.gravity = float.Parse(info[11]);
+                wa.gravity = float.Parse(info[11], CultureInfo.InvariantCulture);
                 wa.rolename = (info[12]);
                 dict.Add(wa.id, wa);
                 vec.Add(wa);

@@ -281,6 +281,7 @@ public class DataManager : MonoBehaviour
             else {
                 m_UserHasRoleInfoStr = m_UserHasRoleInfoStr + "|" + id;
             }
+            M_UserHasRoleInfoDic.Add(id, RoleCFG.dict[id]);
             SaveUserHasRoleInfo();
             return "存储成功";
         }

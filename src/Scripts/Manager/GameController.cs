@@ -113,5 +113,9 @@ public class GameController : MonoBehaviour
     void OnDestroy()
     {
         EventManager.GameOff(EventType.EndGame, new EventDele(EndGameHandlerFun));
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_MainToSkin, new EventDele(UserInfoEvent_MainToSkinFun));
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_SkinToMain, new EventDele(UserInfoEvent_SkinToMainFun));
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_ShiYongToUIShow, new EventDele(UserInfoEvent_ShiYongToUIShowFun));
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_ShiYongToUINoShow, new EventDele(UserInfoEvent_ShiYongToUINoShowFun));
     }
 }

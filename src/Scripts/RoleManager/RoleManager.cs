@@ -23,7 +23,7 @@ public class RoleManager : MonoBehaviour
 
             {
 
-                RoleManager rm = new RoleManager();
+                RoleManager rm = new GameObject("RoleManager").AddComponent<RoleManager>();
 
             }
 

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class MainRoleController : MonoBehaviour
@@ -71,8 +72,8 @@ public class MainRoleController : MonoBehaviour
             }
         }
 
-        _huadongSpeedX = Mathf.Abs(float.Parse(GameCFG.dict[4].value));
-        _huadongClimbSpeedX = Mathf.Abs(float.Parse(GameCFG.dict[5].value));
+        _huadongSpeedX = Mathf.Abs(float.Parse(GameCFG.dict[4].value, CultureInfo.InvariantCulture));
+        _huadongClimbSpeedX = Mathf.Abs(float.Parse(GameCFG.dict[5].value, CultureInfo.InvariantCulture));
     }
     private void LateUpdate()
     {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 //角色移动挂载脚本
 public class NpcScript : MonoBehaviour
 {
@@ -247,9 +248,9 @@ public class NpcScript : MonoBehaviour
         ChangeDirDelay = UnityEngine.Random.Range(5f, 10f);
         ChangeDirTimg = ChangeDirDelay;
 
-        _huadongSpeedX = Mathf.Abs(float.Parse(GameCFG.dict[4].value)) / 2;
+        _huadongSpeedX = Mathf.Abs(float.Parse(GameCFG.dict[4].value, CultureInfo.InvariantCulture)) / 2;
 
-        _huadongClimbSpeedX = Mathf.Abs(float.Parse(GameCFG.dict[5].value)) / 2;
+        _huadongClimbSpeedX = Mathf.Abs(float.Parse(GameCFG.dict[5].value, CultureInfo.InvariantCulture)) / 2;
 
     }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using FairyGUI;
 
 public class MapManager : MonoBehaviour
@@ -201,7 +202,7 @@ public class MapManager : MonoBehaviour
 
             Vector3 endpos = go.transform.Find("END").transform.position;
 
-            endpos.z += float.Parse(GameCFG.dict[6].value);
+            endpos.z += float.Parse(GameCFG.dict[6].value, CultureInfo.InvariantCulture);
             endPlane.transform.position = endpos;
             gamewinPosZ = endpos.z;
 
@@ -735,7 +736,7 @@ public class MapManager : MonoBehaviour
     public Vector3 StringToVector(string offsetPos)
     {
         string[] strPos = offsetPos.Split('|');
-        return new Vector3(float.Parse(strPos[0]), float.Parse(strPos[1]), float.Parse(strPos[2]));
+        return new Vector3(float.Parse(strPos[0], CultureInfo.InvariantCulture), float.Parse(strPos[1], CultureInfo.InvariantCulture), float.Parse(strPos[2], CultureInfo.InvariantCulture));
 
 
     }

@@ -266,6 +266,13 @@ public class UIMain : MonoBehaviour
     private void OnDestroy()
     {
         EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_updateUserData, SetUserData);
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_MainToSkin, UserInfoEvent_MainToSkinFun);
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_SkinToMain, UserInfoEvent_SkinToMainFun);
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_EnterToResult, UserInfoEvent_EnterToResultFun);
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_ShiYongToMain, UserInfoEvent_ShiYongToMainFun);
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_ShiYongToUIShow, UserInfoEvent_ShiYongToUIShowFun);
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_ShiYongToUINoShow, UserInfoEvent_ShiYongToUINoShowFun);
+        EventManager.GameOff(EventType.StartGame, StartGameFun);
     }
 
 

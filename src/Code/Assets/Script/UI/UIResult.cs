@@ -53,6 +53,11 @@ public class UIResult : MonoBehaviour
         EventManager.GameOn(EventType.StartGame, StartGameFun);
         EventManager.GameUserInfoOn(UserInfoEventType.UserInfoEvent_EnterToResult, UserInfoEvent_SkinToMainFun);
     }
+    private void OnDestroy()
+    {
+        EventManager.GameOff(EventType.StartGame, StartGameFun);
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_EnterToResult, UserInfoEvent_SkinToMainFun);
+    }
     private void StartGameFun(object obj = null)
     {
         gameObject.SetActive(false);

@@ -34,6 +34,11 @@ public class UIShiYong : MonoBehaviour
         EventManager.GameOn(EventType.StartGame, StartGameFun);
         EventManager.GameUserInfoOn(UserInfoEventType.UserInfoEvent_MainToShiYong, UserInfoEvent_MainToShiYongFun);
     }
+    private void OnDestroy()
+    {
+        EventManager.GameOff(EventType.StartGame, StartGameFun);
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_MainToShiYong, UserInfoEvent_MainToShiYongFun);
+    }
 
     private void InitFairyGUI()
     {
