@@ -19,7 +19,7 @@ namespace UnityEngine
         internal static bool quit;
         internal static int frame;
 
-        // One frame: messages, Start, Update, physics, coroutines, LateUpdate, end of frame, destruction.
+        // One frame: messages, Start, Update, FixedUpdate, physics, coroutines, LateUpdate, end of frame, destruction.
         internal static void Frame()
         {
             frame++;
@@ -42,6 +42,7 @@ namespace UnityEngine
                 }
             }
             Call("Update");
+            Call("FixedUpdate");
             Physics.Step();
             RunCoroutines(false);
             Call("LateUpdate");

@@ -159,8 +159,12 @@ public class RoleController : MonoBehaviour
     void Update()
     {
         ChangeMoveX();
-        RoleMove();
         
+    }
+
+    void FixedUpdate()
+    {
+        RoleMove();
     }
 
     /// <summary>

@@ -253,7 +253,7 @@ public class MainRoleController : MonoBehaviour
                             _moveVec.x = _changeMoveX * deltaTime;
                         }
                     }
-                    else if (_lockstate == 2)
+                    else if (_lockxstate == 2)
                     {
                         if (_changeMoveX < 0)
                         {
@@ -319,7 +319,7 @@ public class MainRoleController : MonoBehaviour
                     break;
                 case RoleActions.left_climb:
                 case RoleActions.right_climb:
-                    _moveVec.z = deltaTime * jumpSpeed.y;
+                    _moveVec.z = deltaTime * jumpSpeed.z;
                     _moveVec.y = jumpSpeed.y * deltaTime;
                     _moveVec.x = 0;
                     RoleMove(_moveVec);
@@ -334,8 +334,8 @@ public class MainRoleController : MonoBehaviour
                     }
                     break;
                 case RoleActions.downSlide://滑行
-                    _moveVec.y = jumpSpeed.x;
-                    _moveVec.x = jumpSpeed.y;
+                    _moveVec.y = jumpSpeed.y * deltaTime;
+                    _moveVec.x = jumpSpeed.x * deltaTime;
                     _moveVec.z = jumpSpeed.z * deltaTime;
                     RoleMove(_moveVec);
                     break;
@@ -344,7 +344,7 @@ public class MainRoleController : MonoBehaviour
                     _moveVec.x = 0;
                     _moveVec.z = jumpSpeed.z * deltaTime;
                     RoleMove(_moveVec);
-                    if (_jiasubuffTime <= 0 && _lastState == RoleActions.left_climb || _lastState == RoleActions.right_climb)
+                    if (_jiasubuffTime <= 0 && (_lastState == RoleActions.left_climb || _lastState == RoleActions.right_climb))
                     {
                         nowState = _lastState;
                     }

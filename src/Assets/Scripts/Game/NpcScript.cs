@@ -411,7 +411,7 @@ public class NpcScript : MonoBehaviour
                             _moveVec.x = this._changeMoveX * timedelay;
                         }
                     }
-                    else if (_lockstate == 2)
+                    else if (_lockxstate == 2)
                     {
                         if (this._changeMoveX < 0)
                         {
@@ -504,7 +504,7 @@ public class NpcScript : MonoBehaviour
                 case RoleActions.left_climb://向左爬
                 case RoleActions.right_climb://向右爬
                     {
-                        _moveVec.z = timedelay * jumpSpeed.y;
+                        _moveVec.z = timedelay * jumpSpeed.z;
                         _moveVec.y = jumpSpeed.y * timedelay;
                         _moveVec.x = 0;
                         RoleMove(_moveVec);
@@ -525,8 +525,8 @@ public class NpcScript : MonoBehaviour
                     }
                 case RoleActions.downSlide://滑铲
                     {
-                        _moveVec.y = jumpSpeed.x;
-                        _moveVec.x = jumpSpeed.y;
+                        _moveVec.y = jumpSpeed.y * timedelay;
+                        _moveVec.x = jumpSpeed.x * timedelay;
                         _moveVec.z = jumpSpeed.z * timedelay;
                         RoleMove(_moveVec);
                         break;
@@ -539,7 +539,7 @@ public class NpcScript : MonoBehaviour
 
                         RoleMove(_moveVec);
 
-                        if (this._jiasubuffTime <= 0 && _lastState == RoleActions.left_climb || this._lastState == RoleActions.right_climb)
+                        if (this._jiasubuffTime <= 0 && (_lastState == RoleActions.left_climb || this._lastState == RoleActions.right_climb))
                         {
                             nowState = _lastState;
                         }
