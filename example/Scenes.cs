@@ -44,7 +44,7 @@ static class Scenes
     {
         ResourcesManager resources = ResourcesManager.getMe();
         GameObject road = Object.Instantiate(resources.GetPrefabs("road_gap"));
-        road.AddComponent<xaaas>().role = resources.GetRolePrefabs(1);
+        road.AddComponent<ChildPosEditor>().role = resources.GetRolePrefabs(1);
         Object.Instantiate(resources.GetPrefabs("startPlane")).transform.position = new Vector3(20, 0, 0);
         GameObject runner = Object.Instantiate(resources.GetRolePrefabs(1));
         runner.transform.position = new Vector3(20, 9.9f, -1);

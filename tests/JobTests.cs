@@ -209,6 +209,6 @@ public class JobTests
         Game.Then("key A 0.1");
         Assert.Equal("(1.00, 10.50, -5.70)", childPos.localPosition.ToString());
         Assert.True(marker == null);
-        Assert.Null(build.parent.parent.GetComponent<xaaas>());
+        Assert.Null(build.parent.parent.GetComponent<ChildPosEditor>());
     }
 }

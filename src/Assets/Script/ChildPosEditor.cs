@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class xaaas : MonoBehaviour
+public class ChildPosEditor : MonoBehaviour
 {
     public GameObject role;
     private Dictionary<GameObject, GameObject> dic = new Dictionary<GameObject, GameObject>();
