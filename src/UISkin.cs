@@ -21,10 +21,10 @@ public class UISkin : MonoBehaviour
         SkinList = skinUI.GetChild("SkinList").asGroup;
         btn_home.onClick.Add(btn_homeFun);
 
-        float num = Mathf.Ceil((Screen.width / 720f) * 1280f);
+        float matchHeight = Mathf.Ceil((Screen.width / 720f) * 1280f);
 
         Debug.Log(SkinList.y + " asd ");
-        if (num != Screen.height)
+        if (matchHeight != Screen.height)
         {
             if (Screen.width == 1668 && Screen.height == 2224 || Screen.width == 2048 && Screen.height == 2732 || Screen.width == 1536 && Screen.height == 2048)
             {
@@ -77,7 +77,7 @@ public class UISkin : MonoBehaviour
     }
     void RenderListItem(int index, GObject obj) 
     {
-        int idID = index + 1;
+        int id = index + 1;
        
         GButton Skin = obj.asButton;
         GLoader icon = Skin.GetChild("load_icon").asLoader;
@@ -90,7 +90,7 @@ public class UISkin : MonoBehaviour
         btn_use.visible = false;
 
         use.visible = false;
-        RoleCFG curData = RoleCFG.dict[idID];
+        RoleCFG curData = RoleCFG.dict[id];
         icon.icon = UIPackage.GetItemURL("main", "roleicon" + curData.icon);
         if (curData.id== DataManager.getMe().GetUserNowRole().id)
         {
@@ -102,7 +102,7 @@ public class UISkin : MonoBehaviour
             btn_use.visible = true;
             if (btn_use.onClick.isEmpty)
             {
-                btn_use.onClick.Add(() => { btn_useFun(idID); });
+                btn_use.onClick.Add(() => { btn_useFun(id); });
                 return;
             }
         }
@@ -113,7 +113,7 @@ public class UISkin : MonoBehaviour
                 btn_use.visible = true;
                 if (btn_use.onClick.isEmpty)
                 {
-                    btn_use.onClick.Add(() => { btn_useFun(idID); });
+                    btn_use.onClick.Add(() => { btn_useFun(id); });
                     return;
                 }
             }
@@ -125,7 +125,7 @@ public class UISkin : MonoBehaviour
                 btn_ad.GetChildAt(1).asTextField.text = curAdCount + "/" + maxAdCount;
                 if (btn_ad.onClick.isEmpty)
                 {
-                    btn_ad.onClick.Add(() => { btn_adFun(idID); });
+                    btn_ad.onClick.Add(() => { btn_adFun(id); });
                     return;
                 }
             }
@@ -137,18 +137,18 @@ public class UISkin : MonoBehaviour
                 btn_use.visible = true;
                 if (btn_use.onClick.isEmpty)
                 {
-                    btn_use.onClick.Add(() => { btn_useFun(idID); });
+                    btn_use.onClick.Add(() => { btn_useFun(id); });
                     return;
                 }
             }
             else
             {
                 btn_buy.visible = true;
-                int curGlodCount = curData.need;
-                btn_buy.GetChildAt(1).asTextField.text = curGlodCount+"";
+                int curGoldCount = curData.need;
+                btn_buy.GetChildAt(1).asTextField.text = curGoldCount+"";
                 if (btn_buy.onClick.isEmpty)
                 {
-                    btn_buy.onClick.Add(() => { btn_buyFun(idID); });
+                    btn_buy.onClick.Add(() => { btn_buyFun(id); });
                 }
             }
         }

@@ -25,9 +25,9 @@ public class UIMain : MonoBehaviour
     private GGroup n34;
     private GButton tuichuBtn;
 
-    float FunSceneAdDelay = 60;
-    private float FunSceneAdTiming;
-    private bool IsShowFunSceneAd;
+    float FullScreenAdDelay = 60;
+    private float FullScreenAdTiming;
+    private bool IsShowFullScreenAd;
 
     float BannerAdDelay = 15f;
     private float BannerAdTiming;
@@ -48,8 +48,8 @@ public class UIMain : MonoBehaviour
         SetC_state();
         SetUserData();
         load_start.visible = true;
-        FunSceneAdTiming = FunSceneAdDelay;
-        IsShowFunSceneAd = true;
+        FullScreenAdTiming = FullScreenAdDelay;
+        IsShowFullScreenAd = true;
         IsShowBannerAd = true;
         BannerAdTiming =0;
     }
@@ -84,24 +84,24 @@ public class UIMain : MonoBehaviour
         SetC_state();
         InitEvent();
         InitButtonFun();
-        FunSceneAdTiming = FunSceneAdDelay;
-        IsShowFunSceneAd = true;
+        FullScreenAdTiming = FullScreenAdDelay;
+        IsShowFullScreenAd = true;
         IsShowBannerAd = true;
         BannerAdTiming = 0;
     }
-    private void ShowFullSceneFun()
+    private void ShowFullScreenFun()
     {
-        if (!IsShowFunSceneAd)
+        if (!IsShowFullScreenAd)
         {
             return;
         }
-        if (FunSceneAdTiming > 0)
+        if (FullScreenAdTiming > 0)
         {
-            FunSceneAdTiming -= Time.deltaTime;
+            FullScreenAdTiming -= Time.deltaTime;
         }
         else
         {
-            FunSceneAdTiming = FunSceneAdDelay;
+            FullScreenAdTiming = FullScreenAdDelay;
             UnityToAndroid.GetMe().showFullScreenAd();
         }
     }
@@ -123,7 +123,7 @@ public class UIMain : MonoBehaviour
     }
     void Update()
     {
-        ShowFullSceneFun();
+        ShowFullScreenFun();
         ShowBannerFun();
     }
 
@@ -180,7 +180,7 @@ public class UIMain : MonoBehaviour
     }
     private void load_startFun()
     {
-        IsShowFunSceneAd = false;
+        IsShowFullScreenAd = false;
         SoundManager.getMe().PlayButton();
         load_start.visible = false;
         if(DataManager.Instance.UserLevel >= 3)
@@ -202,29 +202,29 @@ public class UIMain : MonoBehaviour
     }
     private void btn_tiaozhanFun()
     {
-        IsShowFunSceneAd = false;
+        IsShowFullScreenAd = false;
         UIWordTip.Instance.SetShowText("暂未开放");
     }
     private void btn_choujiangFun()
     {
-        IsShowFunSceneAd = false;
+        IsShowFullScreenAd = false;
         SoundManager.getMe().PlayButton();
         UIWordTip.Instance.SetShowText("暂未开放");
     }
     private void btn_tuijianFun()
     {
-        IsShowFunSceneAd = false;
+        IsShowFullScreenAd = false;
         UIWordTip.Instance.SetShowText("暂未开放");
     }
     private void btn_moreFun()
     {
-        IsShowFunSceneAd = false;
+        IsShowFullScreenAd = false;
         SoundManager.getMe().PlayButton();
         UIWordTip.Instance.SetShowText("暂未开放");
     }
     private void btn_skinFun()
     {
-        IsShowFunSceneAd = false;
+        IsShowFullScreenAd = false;
         SoundManager.getMe().PlayButton();
         EventManager.GameUserInfoRun(UserInfoEventType.UserInfoEvent_MainToSkin);
     }
@@ -243,7 +243,7 @@ public class UIMain : MonoBehaviour
 
     private void UserInfoEvent_SkinToMainFun(object obj = null)
     {
-        FunSceneAdTiming = FunSceneAdDelay;
+        FullScreenAdTiming = FullScreenAdDelay;
         BannerAdTiming = 0;
         gameObject.SetActive(true);
     }

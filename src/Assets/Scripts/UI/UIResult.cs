@@ -51,12 +51,12 @@ public class UIResult : MonoBehaviour
     private void InitEvent()
     {
         EventManager.GameOn(EventType.StartGame, StartGameFun);
-        EventManager.GameUserInfoOn(UserInfoEventType.UserInfoEvent_EnterToResult, UserInfoEvent_SkinToMainFun);
+        EventManager.GameUserInfoOn(UserInfoEventType.UserInfoEvent_EnterToResult, UserInfoEvent_EnterToResultFun);
     }
     private void OnDestroy()
     {
         EventManager.GameOff(EventType.StartGame, StartGameFun);
-        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_EnterToResult, UserInfoEvent_SkinToMainFun);
+        EventManager.GameUserInfoOff(UserInfoEventType.UserInfoEvent_EnterToResult, UserInfoEvent_EnterToResultFun);
     }
     private void StartGameFun(object obj = null)
     {
@@ -106,7 +106,7 @@ public class UIResult : MonoBehaviour
         }
         IsShowBannerAd = false;
     }
-    public void UserInfoEvent_SkinToMainFun(object obj = null)
+    public void UserInfoEvent_EnterToResultFun(object obj = null)
     {
         gameObject.SetActive(true);
         GameManager.getMe().LevelNumber++;
@@ -193,13 +193,13 @@ public class UIResult : MonoBehaviour
     private void winNextButtonFun()
     {
         IsShowBannerAd = false;
-        JupdeIsShowFunScene();
+        JudgeIsShowFullScreen();
         SoundManager.getMe().PlayButton();
         DataManager.getMe().UserGold = getgold;
         DataManager.getMe().UserLevel = level;
         EventManager.GameRun(EventType.StartGame);
     }
-    private void JupdeIsShowFunScene()
+    private void JudgeIsShowFullScreen()
     {
         if (GameManager.getMe().LevelNumber%2==0&&GameManager.getMe().LevelNumber!=0)
         {
@@ -263,7 +263,7 @@ public class UIResult : MonoBehaviour
         if (GameManager.getMe().LevelNumber > 0 && GameManager.getMe().LevelNumber % 2 == 1)
         {
             RewardRoleCFG = GetNoHaveRoleCFG();
-            ShoLoadSkin(false);
+            ShowLoadSkin(false);
             load_icon.icon = UIPackage.GetItemURL("main", "roleicon" + RewardRoleCFG.icon);
             RewardSkin.visible = true;
         }
@@ -274,7 +274,7 @@ public class UIResult : MonoBehaviour
         return RewardSkin.visible;
 
     }
-    private void ShoLoadSkin(bool bo)
+    private void ShowLoadSkin(bool bo)
     {
         load_icon.visible = bo;
         RewardfBox.visible = !bo;
@@ -288,7 +288,7 @@ public class UIResult : MonoBehaviour
     {
         if (bo)
         {
-            ShoLoadSkin(true);
+            ShowLoadSkin(true);
             load_icon.icon = UIPackage.GetItemURL("main", "roleicon" + RewardRoleCFG.icon);
             DataManager.getMe().SetUserHasRole(RewardRoleCFG.id);
         }
