@@ -90,7 +90,7 @@ public class RulesTests
         NpcCFG npc = NpcCFG.dict[1];
         Assert.Equal((3, 6f, 15f, 10f), (npc.getNameId(), npc.speed, npc.distance, npc.gravity));
         LevelCFG level = LevelCFG.dict[1];
-        Assert.Equal(("road_gap|road_wall", "startPlane", 100, "20|50"), (level.road, level.roleinitpos.initbuild, level.winGold, level.failGod));
+        Assert.Equal(("road_gap|road_wall", "startPlane", 100, "20|50"), (level.road, level.roleinitpos.initbuild, level.winGold, level.failGold));
         Assert.Equal(new Vector3(0, 10.5f, -1), level.roleinitpos.GetoffsetPos());
         Assert.Equal(new Vector3(1.5f, 10, -1), level.npc[0].GetoffsetPos());
         Assert.Equal("4", GameCFG.dict[6].value);

@@ -87,7 +87,7 @@ public enum EventType
 {
     LoadTxt,
     LoadPrefabs,
-    LoadRoe,
+    LoadRole,
     InitMap,
     StartGame,
     RunGame,

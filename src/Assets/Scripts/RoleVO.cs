@@ -21,15 +21,15 @@ public class RoleVO
     private void updateLevel()
     {
 
-        int userNowLeval = DataManager.Instance.UserLevel;
+        int userNowLevel = DataManager.Instance.UserLevel;
         int _levelIndex = 0;
-        int levelcout = LevelCFG.vec.Count;
-        if (userNowLeval > levelcout)
+        int levelCount = LevelCFG.vec.Count;
+        if (userNowLevel > levelCount)
         {//超过配置表上限，随机取区间
-            int suiji = (userNowLeval - levelcout) % (levelcout - 2);
+            int suiji = (userNowLevel - levelCount) % (levelCount - 2);
             if(suiji == 0)
             {
-                _levelIndex = levelcout;
+                _levelIndex = levelCount;
             }
             else {
                 _levelIndex = suiji +2;
@@ -37,7 +37,7 @@ public class RoleVO
         }
         else
         {
-            _levelIndex = userNowLeval;
+            _levelIndex = userNowLevel;
         }
 
         levelcfg = LevelCFG.dict[_levelIndex];

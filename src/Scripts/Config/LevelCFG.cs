@@ -10,7 +10,7 @@ public class LevelCFG : MonoBehaviour
     public List<NPCRoleInfo> npc;
     public string firstScenepos;
     public int winGold;
-    public string failGod;
+    public string failGold;
     static public Dictionary<int, LevelCFG> dict = new Dictionary<int, LevelCFG>();
 
     static public List<LevelCFG> vec = new List<LevelCFG>();
@@ -38,7 +38,7 @@ public class LevelCFG : MonoBehaviour
                 }
                 wa.firstScenepos = (info[4]);
                 wa.winGold = int.Parse(info[5]);
-                wa.failGod = info[6];
+                wa.failGold = info[6];
 
                 dict.Add(wa.id, wa);
                 vec.Add(wa);

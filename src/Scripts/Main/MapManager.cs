@@ -98,8 +98,8 @@ public class MapManager : MonoBehaviour
     //加载地图方法
     public void InitMapInfo(System.Object obj = null)
     {
-        startPlane = PoolManager.GetPrefrabs("startPlane");
-        endPlane = PoolManager.GetPrefrabs("endPlane");
+        startPlane = PoolManager.GetPrefabs("startPlane");
+        endPlane = PoolManager.GetPrefabs("endPlane");
 
         //注册出生点方法
         EventManager.GameOn(EventType.StartGame, LoadMap);
@@ -177,7 +177,7 @@ public class MapManager : MonoBehaviour
         GameObject preScene = null;
         for (int z = 0; z < RoadStrArr.Length; z++)
         {
-            GameObject go = PoolManager.GetPrefrabs(RoadStrArr[z]);
+            GameObject go = PoolManager.GetPrefabs(RoadStrArr[z]);
 
 
             go.SetActive(true);
@@ -340,7 +340,7 @@ public class MapManager : MonoBehaviour
                 jiantouVec3.y += 0.3f;
                 jiantouVec3.z -= 0.15f;
 
-                GameObject jiantouObj = PoolManager.GetPrefrabs("jiantou");
+                GameObject jiantouObj = PoolManager.GetPrefabs("jiantou");
 
 
                 jiantouObj.transform.position = jiantouVec3;
@@ -379,7 +379,7 @@ public class MapManager : MonoBehaviour
                 jiantouVec3 += furthertarget.up / 5;
                 jiantouVec3.z -= 0.8f;
 
-                GameObject jiantouObj = PoolManager.GetPrefrabs("jiantou");
+                GameObject jiantouObj = PoolManager.GetPrefabs("jiantou");
 
                 jiantouObj.transform.position = jiantouVec3;
 
@@ -413,7 +413,7 @@ public class MapManager : MonoBehaviour
                 Vector3 jiantouVec3 = furthertarget.transform.position;
                 jiantouVec3.y += 0.1f;
 
-                GameObject jiantouObj = PoolManager.GetPrefrabs("jiantou");
+                GameObject jiantouObj = PoolManager.GetPrefabs("jiantou");
                 jiantouObj.transform.position = jiantouVec3;
                 Vector3 jiaTou = Vector3.zero;
                 jiaTou.y = 180;
@@ -481,28 +481,28 @@ public class MapManager : MonoBehaviour
         }
         if (isNewRole)
         {
-            MainRole = PoolManager.GetUserPrefrabs(rolecfg.getNameId());
+            MainRole = PoolManager.GetUserPrefabs(rolecfg.getNameId());
             roleController = MainRole.AddComponent<MainRoleController>();
         }
         Vector3 offsetPos = StringToVector(m_CurLevelcfg.roleinitpos.offsetPos);
-        Vector3 inithight = new Vector3();
+        Vector3 initPos = new Vector3();
         Vector3 nowSelect = new Vector3();
 
         if (m_CurLevelcfg.roleinitpos.initbuild == "startPlane")
         {
-            inithight = startPlane.transform.position + offsetPos;
+            initPos = startPlane.transform.position + offsetPos;
 
             nowSelect = startPlane.transform.Find("child_pos").position;
         }
         else
         {
             Vector3 initVec = getPosVecbyScene(m_CurLevelMapList[0], m_CurLevelcfg.roleinitpos.initbuild);
-            inithight = initVec + offsetPos;
+            initPos = initVec + offsetPos;
             nowSelect = initVec;
         }
-        inithight.y -= 0.5f;
+        initPos.y -= 0.5f;
 
-        MainRole.transform.position = inithight;
+        MainRole.transform.position = initPos;
         roleController.setnowSelectVec(nowSelect);
         roleController.nowState = RoleActions.stand;
         roleController.setAction(RoleActions.stand);
@@ -567,7 +567,7 @@ public class MapManager : MonoBehaviour
                 nowSelect = initVec;
             }
 
-            GameObject npcobj = PoolManager.GetUserPrefrabs(npccfg.getNameId());
+            GameObject npcobj = PoolManager.GetUserPrefabs(npccfg.getNameId());
             npcobj.transform.position = npcInitPos;
             NpcScript npcCtrl = npcobj.AddComponent<NpcScript>();
             npcCtrl.setnowSelectVec(nowSelect);
@@ -597,14 +597,14 @@ public class MapManager : MonoBehaviour
         NPCRoleList.Clear();
     }
 
-    public void CreatUIRole(Transform point, int id)
+    public void CreateUIRole(Transform point, int id)
     {
         if (UIRole != null)
         {
             PoolManager.RemoveUserPrefabs(UIRole);
         }
 
-        UIRole = PoolManager.GetUserPrefrabs(id);
+        UIRole = PoolManager.GetUserPrefabs(id);
         UIRole.transform.SetParent(point);
         UIRole.transform.localPosition = Vector3.zero;
         UIRole.transform.localEulerAngles = Vector3.zero;
@@ -612,16 +612,16 @@ public class MapManager : MonoBehaviour
         GameObject lefttrail = null;
         GameObject righttrail = null;
 
-        var temptrials = UIRole.transform.GetComponentsInChildren<TrailBase>();
-        for (int i = 0; i < temptrials.Length; i++)
+        var trails = UIRole.transform.GetComponentsInChildren<TrailBase>();
+        for (int i = 0; i < trails.Length; i++)
         {
-            if (temptrials[i].name == "lefttrail" && lefttrail == null)
+            if (trails[i].name == "lefttrail" && lefttrail == null)
             {
-                lefttrail = temptrials[i].gameObject;
+                lefttrail = trails[i].gameObject;
             }
-            else if (temptrials[i].name == "righttrail" && righttrail == null)
+            else if (trails[i].name == "righttrail" && righttrail == null)
             {
-                righttrail = temptrials[i].gameObject;
+                righttrail = trails[i].gameObject;
             }
         }
 
@@ -787,7 +787,7 @@ public class MapManager : MonoBehaviour
             NpcScript tempNpcScript = NPCRoleList[i].GetComponent<NpcScript>();
             if (tempNpcScript.getNowstate() == 1)
             {
-                if (MainRole.transform.position.z < tempNpcScript.getPostion().z)
+                if (MainRole.transform.position.z < tempNpcScript.getPosition().z)
                 {
                     FrontNpc++;
                 }
@@ -802,13 +802,13 @@ public class MapManager : MonoBehaviour
     public void GameEndLiZi(System.Object obj = null)
     {
         Vector3 mainRunPos = MainRole.transform.position;
-        yanhuaLizi = PoolManager.GetPrefrabs("yanhua");
+        yanhuaLizi = PoolManager.GetPrefabs("yanhua");
         yanhuaLizi.transform.position = mainRunPos;
         yanhuaLizi.GetComponent<ParticleSystem>().Play();
 
         if (getMe().EndGameNPCLength == 0)
         {
-            win_xianLizi = PoolManager.GetPrefrabs("win_xian");
+            win_xianLizi = PoolManager.GetPrefabs("win_xian");
             win_xianLizi.transform.position = mainRunPos;
             win_xianLizi.GetComponent<ParticleSystem>().Play();
         }
@@ -818,7 +818,7 @@ public class MapManager : MonoBehaviour
     {
         if (jiasulizi == null)
         {
-            jiasulizi = PoolManager.GetPrefrabs("jiasulizi");
+            jiasulizi = PoolManager.GetPrefabs("jiasulizi");
             jiasulizi.transform.localScale = Vector3.one * 20;
             var particlesys = jiasulizi.GetComponent<ParticleSystem>();
             particlesys.loop = true;
@@ -834,7 +834,7 @@ public class MapManager : MonoBehaviour
     {
         if (jiasulizi1 == null)
         {
-            jiasulizi1 = PoolManager.GetPrefrabs("jiasulizi");
+            jiasulizi1 = PoolManager.GetPrefabs("jiasulizi");
             jiasulizi1.transform.localScale = Vector3.one * 20;
             var particlesys = jiasulizi1.GetComponent<ParticleSystem>();
             particlesys.loop = true;
@@ -879,7 +879,7 @@ public class MapManager : MonoBehaviour
 
         if (tanse_baiLizi == null)
         {
-            tanse_baiLizi = PoolManager.GetPrefrabs(name);
+            tanse_baiLizi = PoolManager.GetPrefabs(name);
 
         }
         tanse_baiLizi.SetActive(true);

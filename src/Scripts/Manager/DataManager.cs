@@ -313,8 +313,8 @@ public class DataManager : MonoBehaviour
   * 保存 玩家数据
   */
     public void SavePlayerPrefsInfo(string key,object obj) {
-        string m_UserBaseInfoStr = JsonUtility.ToJson(obj);
-        PlayerPrefs.SetString(key, m_UserBaseInfoStr);
+        string m_JsonStr = JsonUtility.ToJson(obj);
+        PlayerPrefs.SetString(key, m_JsonStr);
     }
     #endregion
 
@@ -325,7 +325,7 @@ public class DataManager : MonoBehaviour
     public void LoadGameConfig(object obj = null) {
         StartCoroutine(LoadAssetTxt(gameConfigPath));
 
-        UserBaseInfo myMapInfo = M_UserBaseInfo;
+        UserBaseInfo userBaseInfo = M_UserBaseInfo;
     }
 
     IEnumerator LoadAssetTxt(string path)
@@ -386,7 +386,7 @@ public class DataManager : MonoBehaviour
         }
 
         yield return new WaitForEndOfFrame();
-        EventManager.GameRun(EventType.LoadRoe);
+        EventManager.GameRun(EventType.LoadRole);
     }
 
 

@@ -84,7 +84,7 @@ public class GameController : MonoBehaviour
     }
 
     public void SetUISkinRole(int id) {
-        MapManager.getMe().CreatUIRole(UIpifu.transform, id);
+        MapManager.getMe().CreateUIRole(UIpifu.transform, id);
     }
 
     //从皮肤化面进入到 主页面
@@ -100,7 +100,7 @@ public class GameController : MonoBehaviour
         int m_ID = (int)obj;
         MainCamera.gameObject.SetActive(false);
         UIshiyong.SetActive(true);
-        MapManager.getMe().CreatUIRole(UIshiyong.transform, m_ID);
+        MapManager.getMe().CreateUIRole(UIshiyong.transform, m_ID);
     }
 
     public void UserInfoEvent_ShiYongToUINoShowFun(object obj = null)

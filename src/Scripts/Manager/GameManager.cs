@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour
         EventManager.GameOn(EventType.LoadTxt, new EventDele(DataManager.getMe().LoadGameConfig));
         EventManager.GameOn(EventType.LoadPrefabs, new EventDele(ResourcesManager.getMe().LoadPrefabs));
 
-        EventManager.GameOn(EventType.LoadRoe, new EventDele(ResourcesManager.getMe().LoadRole));
+        EventManager.GameOn(EventType.LoadRole, new EventDele(ResourcesManager.getMe().LoadRole));
         EventManager.GameOn(EventType.InitMap, new EventDele(MapManager.getMe().InitMapInfo));
     }
 }

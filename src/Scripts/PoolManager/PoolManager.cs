@@ -15,9 +15,9 @@ public class PoolManager
 
     private static Dictionary<string, List<GameObject>> PrefabsDic = new Dictionary<string, List<GameObject>> ();
 
-    //रोल
+    //角色
 
-    public static GameObject GetUserPrefrabs (int name)
+    public static GameObject GetUserPrefabs (int name)
 
     {
 
@@ -103,7 +103,7 @@ public class PoolManager
 
     //預置體
 
-    public static GameObject GetPrefrabs (string name)
+    public static GameObject GetPrefabs (string name)
 
     {
 

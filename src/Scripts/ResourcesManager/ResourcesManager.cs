@@ -65,7 +65,7 @@ public class ResourcesManager : MonoBehaviour
 
     private Dictionary<string, AudioClip> AudioClipDic = new Dictionary<string, AudioClip> ();
 
-    private string BulidPath = "Prefabs";
+    private string BuildPath = "Prefabs";
 
     private string RolePath = "Role";
 
@@ -251,7 +251,7 @@ public class ResourcesManager : MonoBehaviour
 
 
 
-        GameObject[] prefabs = Resources.LoadAll<GameObject> (BulidPath);
+        GameObject[] prefabs = Resources.LoadAll<GameObject> (BuildPath);
 
         yield return prefabs;
 

@@ -19,11 +19,11 @@ public class CanvasController : MonoBehaviour
     }
 
     public void ButtonFun() {
-        UnityToAndroid.GetMe().showRewardVideoAd(CallaBack);
+        UnityToAndroid.GetMe().showRewardVideoAd(CallBack);
         text.text = "unity显示";
     }
 
-    public void CallaBack(bool bo) {
+    public void CallBack(bool bo) {
         text.text = "Android返回unity显示";
     }
 

@@ -1415,7 +1415,7 @@ public class NpcScript : MonoBehaviour
     {
     }
 
-    public Vector3 getPostion()
+    public Vector3 getPosition()
     {
         return this.transform.position;
     }

@@ -166,8 +166,8 @@ public class UIResult : MonoBehaviour
         else
         {
             level = 0;
-            string[] failGodSz = roleinfo.levelcfg.failGod.Split('|');
-            getgold = UnityEngine.Random.Range(int.Parse(failGodSz[0]), int.Parse(failGodSz[1]));
+            string[] failGoldSz = roleinfo.levelcfg.failGold.Split('|');
+            getgold = UnityEngine.Random.Range(int.Parse(failGoldSz[0]), int.Parse(failGoldSz[1]));
             failText.text = getgold.ToString();
             btn_failad.visible = true;
         }
