@@ -100,7 +100,7 @@ public class RaceTests
         Game.Then("wait 0.1");
         Place(go, "build_side", new Vector3(0.7f, 0, 0), new Vector3(1, 4, 1));
         float x = go.transform.position.x;
-        go.GetComponent<NpcScript>()?.joyStickCHange(-1, -1);
+        go.GetComponent<NpcScript>()?.joyStickChange(-1, -1);
         Game.Then(role == "1" ? "swipe 100 0.2" : "wait 0.2");
         Assert.Equal(x, go.transform.position.x);
     }

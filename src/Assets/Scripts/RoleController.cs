@@ -191,7 +191,7 @@ public class RoleController : MonoBehaviour
             {
                 float _endxy = Input.mousePosition.x - StartmousePosition.x;//结束滑动xy值
 
-                joyStickCHange(_endxy > 0 ? -_huadongSpeedX : _huadongSpeedX  , _endxy > 0 ? -_huadongClimbSpeedX : _huadongClimbSpeedX);
+                joyStickChange(_endxy > 0 ? -_huadongSpeedX : _huadongSpeedX  , _endxy > 0 ? -_huadongClimbSpeedX : _huadongClimbSpeedX);
             }
         }
     }
@@ -200,7 +200,7 @@ public class RoleController : MonoBehaviour
     /// 鼠标移动调用
     /// </summary>
     /// <param name="value"></param>
-    public void joyStickCHange(float value,float value1)
+    public void joyStickChange(float value,float value1)
     {
         Debug.Log(NowRoleActions);
         if (NowRoleActions == RoleActions.run)
@@ -333,19 +333,19 @@ public class RoleController : MonoBehaviour
                 {
                     if (collision.collider != null)
                     {
-                        var contac = _contact[0];
-                        jisuanCollision(contac.normal, collision.collider.transform, contac.point);
+                        var contact = _contact[0];
+                        jisuanCollision(contact.normal, collision.collider.transform, contact.point);
                     }
                 }
             }
         }
     }
 
-    bool _isColling = false;
+    bool _isColliding = false;
 
     private void OnCollisionExit(Collision collision)
     {
-        _isColling = false;
+        _isColliding = false;
         if (collision != null)
         {
             if (collision.contacts != null)
@@ -354,9 +354,9 @@ public class RoleController : MonoBehaviour
                 {
                     if (collision.collider != null)
                     {
-                        var contac = collision.contacts[0];
+                        var contact = collision.contacts[0];
 
-                        checkendColl(contac.normal, collision.collider.transform);
+                        checkendColl(contact.normal, collision.collider.transform);
                         return;
                     }
                 }
@@ -508,9 +508,9 @@ public class RoleController : MonoBehaviour
                 {
                     if (collision.collider != null)
                     {
-                        _isColling = true;
+                        _isColliding = true;
                         Vector3 _dir = Vector3.zero;
-                        var contac = collision.contacts[0];
+                        var contact = collision.contacts[0];
                         Transform trans = collision.collider.transform;
                         string _tempnam = trans.name;
                         if (_tempnam != "SliderBoost" && _tempnam.IndexOf("npc") == -1)

@@ -42,9 +42,9 @@ public class MainRoleController : MonoBehaviour
                 _righttrail = trails[i].gameObject;
             }
         }
-        int aiid = int.Parse(gameObject.name);
+        int roleId = int.Parse(gameObject.name);
 
-        int lefti = aiid % _lefttrail.transform.childCount;
+        int lefti = roleId % _lefttrail.transform.childCount;
         for (int i = 0; i < _lefttrail.transform.childCount; i++)
         {
             Transform curTran = _lefttrail.transform.GetChild(i);
@@ -58,7 +58,7 @@ public class MainRoleController : MonoBehaviour
             }
         }
 
-        int righti = aiid % _righttrail.transform.childCount;
+        int righti = roleId % _righttrail.transform.childCount;
         for (int i = 0; i < _righttrail.transform.childCount; i++)
         {
             Transform curTran = _righttrail.transform.GetChild(i);
@@ -157,14 +157,14 @@ public class MainRoleController : MonoBehaviour
                     _value = _huadongSpeedX;
                     _value1 = _huadongClimbSpeedX;
                 }
-                joyStickCHange(_value,_value1);
+                joyStickChange(_value,_value1);
             }
         }
     }
     /// <summary>
     /// 左右位移设置速度
     /// </summary>
-    public void joyStickCHange(float value,float value1)
+    public void joyStickChange(float value,float value1)
     {
         if (nowState == RoleActions.run)
             _changeMoveX = value;
@@ -377,7 +377,7 @@ public class MainRoleController : MonoBehaviour
             {
                 if (nowState == RoleActions.run || nowState == RoleActions.downSlide)
                 {
-                    if (!_isColling && transform.position.z <= _nowselectVec.z)
+                    if (!_isColliding && transform.position.z <= _nowselectVec.z)
                     {
                         setJumpState(_changeMoveX);
                     }
@@ -504,14 +504,14 @@ public class MainRoleController : MonoBehaviour
         {
             float deltaTime = Time.deltaTime;
             _moveTime += deltaTime;
-            if (_moveTime >= _endanmotime)
+            if (_moveTime >= _endAnimTime)
             {
                 endGame();
                 return;
             }
-            _endAnmoSpeed1.x = _endAnmoSpeed.x * deltaTime;
-            _endAnmoSpeed1.y = _endAnmoSpeed.y * deltaTime;
-            _endAnmoSpeed1.z = _endAnmoSpeed.z * deltaTime;
+            _endAnimSpeed1.x = _endAnimSpeed.x * deltaTime;
+            _endAnimSpeed1.y = _endAnimSpeed.y * deltaTime;
+            _endAnimSpeed1.z = _endAnimSpeed.z * deltaTime;
         }
     }
 
@@ -523,7 +523,7 @@ public class MainRoleController : MonoBehaviour
     private Vector3 _moveVec=Vector3.zero;
     private Vector3 jumpSpeed= Vector3.zero;
     Vector3 _beishuVec = Vector3.one;
-    float jumpHight= 0;
+    float jumpHeight= 0;
     private float _disy = 0;
     private RoleActions _lastState;
     private float _moveTime = 0;
@@ -589,7 +589,7 @@ public class MainRoleController : MonoBehaviour
 
                 _moveTime = 0;
                 iscanzhendong = false;
-                changtrailState(true);
+                changeTrailState(true);
                 switch (_nowState)
                 {
                     case RoleActions.stand:
@@ -784,7 +784,7 @@ public class MainRoleController : MonoBehaviour
                         SoundManager.getMe().shock();
                         iscanzhendong = true;
                         zhendongtime = 0;
-                        changtrailState(false);
+                        changeTrailState(false);
                         break;
                     case RoleActions.left_climb://左爬
                         jumpSpeed.x = 0;
@@ -792,7 +792,7 @@ public class MainRoleController : MonoBehaviour
                         jumpSpeed.z = _roleVO.slideclimb.z;
                         _isActionNums = false;
                         setAction(RoleActions.paoqiangleft);
-                        changtrailState(false);
+                        changeTrailState(false);
 
                         break;
                     case RoleActions.right_climb://右爬
@@ -801,7 +801,7 @@ public class MainRoleController : MonoBehaviour
                         jumpSpeed.z = _roleVO.slideclimb.z;
                         _isActionNums = false;
                         setAction(RoleActions.paoqiangright);
-                        changtrailState(false);
+                        changeTrailState(false);
 
                         break;
                     case RoleActions.playPalouAction:
@@ -821,7 +821,7 @@ public class MainRoleController : MonoBehaviour
         }
     }
 
-    private void changtrailState(bool bo)
+    private void changeTrailState(bool bo)
     {
         if (_lefttrail&&_righttrail)
         {
@@ -858,14 +858,14 @@ public class MainRoleController : MonoBehaviour
             _animator.Play(actionName.ToString(), 0, 0);
         }
     }
-    private Vector3 _endAnmoSpeed = Vector3.zero;
-    private float _endanmotime = 1;
+    private Vector3 _endAnimSpeed = Vector3.zero;
+    private float _endAnimTime = 1;
     void endGame()
     {
         _ending = false;
         _isCanMove = false;
     }
-    Vector3 _endAnmoSpeed1 = Vector3.zero;
+    Vector3 _endAnimSpeed1 = Vector3.zero;
 
     void wingame()
     {
@@ -884,7 +884,7 @@ public class MainRoleController : MonoBehaviour
     }
 
 
-    private bool _isColling;
+    private bool _isColliding;
     private Vector3 _nowselectVec = Vector3.zero;//当前碰撞到的Map的位置
 
     public void setnowSelectVec(Vector3 pos)
@@ -1184,7 +1184,7 @@ public class MainRoleController : MonoBehaviour
                 if (collision.collider != null)
                 {
                     IsCollider = true;
-                    _isColling = true;
+                    _isColliding = true;
                     string nowbuildname = collision.collider.transform.name;
                     ContactPoint nowpoint = collision.contacts[0];
                     Transform nowTarget =collision.collider.transform;
@@ -1221,7 +1221,7 @@ public class MainRoleController : MonoBehaviour
     /// </summary>
     public void OnCollisionExit(Collision collision)
     {
-        _isColling = false;
+        _isColliding = false;
         IsCollider = false;
         IsColliderForward = false;
         IsColliderLeft = false;
@@ -1277,23 +1277,23 @@ public class MainRoleController : MonoBehaviour
         if (IsColliderRight == false)
         {
             float distance = 0.5f;
-            Ray rayHero_forward = new Ray(transform.position + Vector3.up/2 , transform.right);
-            RaycastHit raycastHit_forward;
-            if (Physics.Raycast(rayHero_forward.origin, rayHero_forward.direction, out raycastHit_forward, distance))
+            Ray rayHero_right = new Ray(transform.position + Vector3.up/2 , transform.right);
+            RaycastHit raycastHit_right;
+            if (Physics.Raycast(rayHero_right.origin, rayHero_right.direction, out raycastHit_right, distance))
             {
                 IsColliderRight = true;
-                jisuanCollision(raycastHit_forward.normal, raycastHit_forward.collider.transform, raycastHit_forward.point);
+                jisuanCollision(raycastHit_right.normal, raycastHit_right.collider.transform, raycastHit_right.point);
             }
         }
         if (IsColliderLeft == false)
         {
             float distance = 0.5f;
-            Ray rayHero_forward = new Ray(transform.position + Vector3.up / 2, -transform.right);
-            RaycastHit raycastHit_forward;
-            if (Physics.Raycast(rayHero_forward.origin, rayHero_forward.direction, out raycastHit_forward,distance))
+            Ray rayHero_left = new Ray(transform.position + Vector3.up / 2, -transform.right);
+            RaycastHit raycastHit_left;
+            if (Physics.Raycast(rayHero_left.origin, rayHero_left.direction, out raycastHit_left,distance))
             {
                 IsColliderLeft = true;
-                jisuanCollision(raycastHit_forward.normal, raycastHit_forward.collider.transform, raycastHit_forward.point);
+                jisuanCollision(raycastHit_left.normal, raycastHit_left.collider.transform, raycastHit_left.point);
             }
         }
 

@@ -34,12 +34,12 @@ public class NpcScript : MonoBehaviour
     private GameObject _righttrail;
 
     // 结束游戏动画速度
-    private Vector3 _endAnmoSpeed=Vector3.zero;
+    private Vector3 _endAnimSpeed=Vector3.zero;
 
     //结束游戏执行动画时间
-    private float _endanmotime = 1.0f;
+    private float _endAnimTime = 1.0f;
      
-    private Vector3 _endAnmoSpeed1= Vector3.zero;
+    private Vector3 _endAnimSpeed1= Vector3.zero;
 
     private Vector3 _initPosVec;
 
@@ -69,7 +69,7 @@ public class NpcScript : MonoBehaviour
     //爬墙速度
     private float upclimb;
 
-    private float JupdeDistance;
+    private float JudgeDistance;
 
     private float _checktime=0;
 
@@ -78,7 +78,7 @@ public class NpcScript : MonoBehaviour
 
     private bool isPengzhuang;
 
-    private float jumpHight;
+    private float jumpHeight;
 
     private float _disy;
 
@@ -108,7 +108,7 @@ public class NpcScript : MonoBehaviour
 
     private Quaternion quaternion;
 
-    private bool _isColling;
+    private bool _isColliding;
 
     public void Awake()
     {
@@ -132,36 +132,36 @@ public class NpcScript : MonoBehaviour
             }
          }
 
-        int tem = int.Parse(this.gameObject.name);
+        int roleId = int.Parse(this.gameObject.name);
 
-        Debug.Log(this.transform.name+"  "+tem+"  "+_lefttrail.transform.childCount);
+        Debug.Log(this.transform.name+"  "+roleId+"  "+_lefttrail.transform.childCount);
 
-        int res = tem % _lefttrail.transform.childCount;
+        int lefti = roleId % _lefttrail.transform.childCount;
 
         for (int i = 0; i < _lefttrail.transform.childCount; i++)
         {
-            Transform tans = _lefttrail.transform.GetChild(i);
-            if (i == res)
+            Transform curTran = _lefttrail.transform.GetChild(i);
+            if (i == lefti)
             {
-                tans.gameObject.SetActive(true);
+                curTran.gameObject.SetActive(true);
             }
             else
             {
-                tans.gameObject.SetActive(false);
+                curTran.gameObject.SetActive(false);
             }
         }
-        int ress = tem % _righttrail.transform.childCount;
+        int righti = roleId % _righttrail.transform.childCount;
 
         for (int i = 0; i < _righttrail.transform.childCount; i++)
         {
-            Transform tans = _righttrail.transform.GetChild(i);
-            if (i == ress)
+            Transform curTran = _righttrail.transform.GetChild(i);
+            if (i == righti)
             {
-                tans.gameObject.SetActive(true);
+                curTran.gameObject.SetActive(true);
             }
             else
             {
-                tans.gameObject.SetActive(false);
+                curTran.gameObject.SetActive(false);
             }
         }
         InitChangeDir();
@@ -215,7 +215,7 @@ public class NpcScript : MonoBehaviour
     {
         _nowNpcCfg = cfg;
 
-        this.JupdeDistance = this._nowNpcCfg.distance;
+        this.JudgeDistance = this._nowNpcCfg.distance;
 
         this.movespeed = -Mathf.Abs(this._nowNpcCfg.speed);
 
@@ -242,11 +242,11 @@ public class NpcScript : MonoBehaviour
     float _huadongSpeedX;
     float _huadongClimbSpeedX;
     float ChangeDirDelay;
-    float ChangeDirTimg;
+    float ChangeDirTiming;
     void InitChangeDir()
     {
         ChangeDirDelay = UnityEngine.Random.Range(5f, 10f);
-        ChangeDirTimg = ChangeDirDelay;
+        ChangeDirTiming = ChangeDirDelay;
 
         _huadongSpeedX = Mathf.Abs(float.Parse(GameCFG.dict[4].value, CultureInfo.InvariantCulture)) / 2;
 
@@ -256,10 +256,10 @@ public class NpcScript : MonoBehaviour
 
     void UpdateChangeDir()
     {
-        if (ChangeDirTimg > 0)
+        if (ChangeDirTiming > 0)
         {
-            ChangeDirTimg -= Time.deltaTime;
-            if (ChangeDirTimg < (ChangeDirDelay / 2))
+            ChangeDirTiming -= Time.deltaTime;
+            if (ChangeDirTiming < (ChangeDirDelay / 2))
             {
                 //左移结束
                 _changeMoveX = 0;
@@ -267,7 +267,7 @@ public class NpcScript : MonoBehaviour
         }
         else
         {
-            ChangeDirTimg = ChangeDirDelay;
+            ChangeDirTiming = ChangeDirDelay;
             if (UnityEngine.Random.Range(0, 2) == 0)
             {
                 //不移动
@@ -289,14 +289,14 @@ public class NpcScript : MonoBehaviour
                     value1= _huadongClimbSpeedX;
                 }
 
-                joyStickCHange(value, value1);
+                joyStickChange(value, value1);
 
             }
         }
     }
 
     //UI摇杆控制行走和换道
-    public void joyStickCHange(float value,float value1)
+    public void joyStickChange(float value,float value1)
     {
         if (nowState == RoleActions.run)
         {
@@ -343,7 +343,7 @@ public class NpcScript : MonoBehaviour
 
         if (MapManager.getMe().MainRole)
         {
-            if (this.transform.position.z + this.JupdeDistance < MapManager.getMe().MainRole.transform.position.z)
+            if (this.transform.position.z + this.JudgeDistance < MapManager.getMe().MainRole.transform.position.z)
             {
                 _isCanMove = false;
             }
@@ -589,7 +589,7 @@ public class NpcScript : MonoBehaviour
             {
 		        if (nowState == RoleActions.run || nowState == RoleActions.downSlide)
                 {
-			        if (!_isColling)
+			        if (!_isColliding)
                     {
 				        if (this.transform.position.z <= _nowselectVec.z)
                         {
@@ -737,16 +737,16 @@ public class NpcScript : MonoBehaviour
 
                 this._moveTime += timedelay;
 
-                if (this._moveTime >= this._endanmotime)
+                if (this._moveTime >= this._endAnimTime)
                 {
                     endGame();
                 }
                 else
                 {
 
-                    _endAnmoSpeed1.x = _endAnmoSpeed.x * timedelay;
-                    _endAnmoSpeed1.y = _endAnmoSpeed.y * timedelay;
-                    _endAnmoSpeed1.z = _endAnmoSpeed.z * timedelay;
+                    _endAnimSpeed1.x = _endAnimSpeed.x * timedelay;
+                    _endAnimSpeed1.y = _endAnimSpeed.y * timedelay;
+                    _endAnimSpeed1.z = _endAnimSpeed.z * timedelay;
                 }
 
             }
@@ -817,7 +817,7 @@ public class NpcScript : MonoBehaviour
                 this.iscanzhendong = false;
                 
 
-                changtrailState(true);
+                changeTrailState(true);
 
 
                 switch (_nowState)
@@ -859,7 +859,7 @@ public class NpcScript : MonoBehaviour
 
                         this.zhendongtime = 0;
 
-                        changtrailState(false);
+                        changeTrailState(false);
                         
                         break;
                     case RoleActions.lockclimb:
@@ -874,7 +874,7 @@ public class NpcScript : MonoBehaviour
 
                         this.zhendongtime = 0;
 
-                        changtrailState(false);
+                        changeTrailState(false);
 
                         break;
 
@@ -886,7 +886,7 @@ public class NpcScript : MonoBehaviour
 
                         this._isActionNums = false;
                         setAction(RoleActions.paoqiangleft);
-                        changtrailState(false);
+                        changeTrailState(false);
                         
                         break;
                     case RoleActions.right_climb:
@@ -896,7 +896,7 @@ public class NpcScript : MonoBehaviour
 
                         this._isActionNums = false;
                         setAction(RoleActions.paoqiangright);
-                        changtrailState(false);
+                        changeTrailState(false);
                       
 
                         break;
@@ -1069,7 +1069,7 @@ public class NpcScript : MonoBehaviour
     }
 
     //改变拖尾火焰状态
-    void changtrailState(bool bo)
+    void changeTrailState(bool bo)
     {
         if (_lefttrail&&_righttrail)
         {
@@ -1341,7 +1341,7 @@ public class NpcScript : MonoBehaviour
         if (collision != null && collision.contacts != null && collision.contacts.Length != 0 && collision.collider != null)
         {
           
-            _isColling = true;
+            _isColliding = true;
             ContactPoint contact = collision.contacts[0];
 
             Transform target = collision.collider.transform;
@@ -1376,7 +1376,7 @@ public class NpcScript : MonoBehaviour
 
     public void OnCollisionExit(Collision collision)
     {
-        _isColling = false;
+        _isColliding = false;
 
         if (collision == null)
         {
