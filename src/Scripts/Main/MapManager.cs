@@ -773,8 +773,7 @@ public class MapManager : MonoBehaviour
     public void SetMainUIBar(float posZ)
     {
 
-        float temp = posZ / gamewinPosZ * 100;
-        MainUIBar.value = temp;
+        MainUIBar.value = posZ / gamewinPosZ * 100;
         SetMainUITxtMingCi();
     }
 
@@ -785,7 +784,7 @@ public class MapManager : MonoBehaviour
         for (int i = 0; i < NPCRoleList.Count; i++)
         {
             NpcScript tempNpcScript = NPCRoleList[i].GetComponent<NpcScript>();
-            if (tempNpcScript.getNowstate() == 1)
+            if (tempNpcScript.getNowstate() == RoleState.begin)
             {
                 if (MainRole.transform.position.z < tempNpcScript.getPosition().z)
                 {

@@ -23,7 +23,7 @@ public class RoleManager : MonoBehaviour
 
             {
 
-                RoleManager rm = new GameObject("RoleManager").AddComponent<RoleManager>();
+                new GameObject("RoleManager").AddComponent<RoleManager>();
 
             }
 

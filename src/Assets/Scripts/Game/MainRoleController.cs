@@ -189,8 +189,6 @@ public class MainRoleController : MonoBehaviour
 
         if (nowState == RoleActions.jump || nowState == RoleActions.left_jump || nowState == RoleActions.right_jump || nowState == RoleActions.jiasuJump)
         {
-            Vector3 tvec = new Vector3(value, 0, jumpSpeed.z);
-            tvec = tvec.normalized;
             jumpSpeed.x = value;
         }
     }
@@ -1237,9 +1235,7 @@ public class MainRoleController : MonoBehaviour
             {
                 IsColliderDown = true;
                 ColliderDownHitTran = null;
-                Vector3 leftvec = Vector3.zero;
-
-                    leftvec = new Vector3(transform.position.x - collision.collider.transform.position.x, 0,0);
+                Vector3 leftvec = new Vector3(transform.position.x - collision.collider.transform.position.x, 0,0);
                 leftvec = leftvec.normalized;
                 if (_moveVec.z != 0)
                 {//碰撞依旧存在

@@ -326,9 +326,6 @@ public class NpcScript : MonoBehaviour
 
         if (nowState == RoleActions.jump || nowState == RoleActions.left_jump || nowState == RoleActions.right_jump || nowState ==RoleActions.jiasuJump)
         {
-            Vector3 _changemove = new Vector3(value, 0, jumpSpeed.z);
-            _changemove = _changemove.normalized;
-
             jumpSpeed.x = value;
         }
 
@@ -984,7 +981,7 @@ public class NpcScript : MonoBehaviour
                                 _beishuVec.z = tempCfg.buffz;
                             }
 
-                            this._jiasubuffTime = +tempCfg.time;
+                            this._jiasubuffTime = tempCfg.time;
                             jumpSpeed.x = tempCfg.buffx* _beishuVec.x;
                             jumpSpeed.y = tempCfg.buffy * _beishuVec.y;
                             jumpSpeed.z = _speedMoveV3.z * tempCfg.buffz * _beishuVec.z;
@@ -1392,9 +1389,7 @@ public class NpcScript : MonoBehaviour
         }
         else
         {
-            Vector3 normal = Vector3.zero;
-
-            normal = new Vector3(this.transform.position.x - collision.collider.transform.position.x, 0, 0);
+            Vector3 normal = new Vector3(this.transform.position.x - collision.collider.transform.position.x, 0, 0);
 
             normal = normal.normalized;
 
