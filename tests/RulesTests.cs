@@ -7,7 +7,7 @@ using EventDele = module::EventDele;
 using EventType = module::EventType;
 using UserInfoEventType = module::UserInfoEventType;
 
-// The rules the jobs rest on: events, saved progress, the config tables and the level order.
+// The rules the game rests on: events, saved progress, the config tables and the level order.
 public class RulesTests
 {
     [Fact]

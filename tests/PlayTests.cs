@@ -5,8 +5,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of the game, each played through the start's scenes and the game's own scripts.
-public class JobTests
+// One test for each thing the game does, each played through the start's scenes and the game's own scripts.
+public class PlayTests
 {
     const string Boot = "wait 7\n";
     const string Race = "click load_start\nwait 20\n";
