@@ -690,26 +690,26 @@ public class MainRoleController : MonoBehaviour
                         SoundManager.getMe().shock();
                         break;
                     case RoleActions.downSlide://滑行
-                        BuildCFG bd = BuildCFG.dict["panel_downslip"];
+                        BuildCFG downslip = BuildCFG.dict["panel_downslip"];
 
                         if (_jiasubuffTime > 0)
                         {
                             _beishuVec.x = 1f;
                             _beishuVec.y = 1f;
-                            _beishuVec.z = (bd.buffz * bd.buffz);
+                            _beishuVec.z = (downslip.buffz * downslip.buffz);
                             _isShuangbeijiasu = true;
                         }
                         else
                         {
                             _beishuVec.x = 1f;
                             _beishuVec.y = 1f;
-                            _beishuVec.z = (bd.buffz);
+                            _beishuVec.z = (downslip.buffz);
                         }
-                        _jiasubuffTime = bd.time;
+                        _jiasubuffTime = downslip.time;
 
-                        jumpSpeed.x =  bd.buffx * _beishuVec.x;
-                        jumpSpeed.y = bd.buffy * _beishuVec.y;
-                        jumpSpeed.z = _speedMoveV3.z * bd.buffz * _beishuVec.z;
+                        jumpSpeed.x =  downslip.buffx * _beishuVec.x;
+                        jumpSpeed.y = downslip.buffy * _beishuVec.y;
+                        jumpSpeed.z = _speedMoveV3.z * downslip.buffz * _beishuVec.z;
                         _isActionNums = true;
                         _isneedactionnum = 1;
                         setAction(RoleActions.huachan);
@@ -719,26 +719,26 @@ public class MainRoleController : MonoBehaviour
 
                         break;
                     case RoleActions.slidejiasu://滑行
-                        BuildCFG ab = BuildCFG.dict["box_sidejump"];
+                        BuildCFG sidejump = BuildCFG.dict["box_sidejump"];
 
                         if (_jiasubuffTime > 0)
                         {
                             _beishuVec.x = 1f;
                             _beishuVec.y = 1f;
-                            _beishuVec.z = (ab.buffz * ab.buffz);
+                            _beishuVec.z = (sidejump.buffz * sidejump.buffz);
                             _isShuangbeijiasu = true;
                         }
                         else
                         {
                             _beishuVec.x = 1f;
                             _beishuVec.y = 1f;
-                            _beishuVec.z = (ab.buffz);
+                            _beishuVec.z = (sidejump.buffz);
                         }
-                        _jiasubuffTime = ab.time;
+                        _jiasubuffTime = sidejump.time;
 
-                        jumpSpeed.x = ab.buffx * _beishuVec.x;
-                        jumpSpeed.y = ab.buffy * _beishuVec.y;
-                        jumpSpeed.z = _speedMoveV3.z * ab.buffz * _beishuVec.z;
+                        jumpSpeed.x = sidejump.buffx * _beishuVec.x;
+                        jumpSpeed.y = sidejump.buffy * _beishuVec.y;
+                        jumpSpeed.z = _speedMoveV3.z * sidejump.buffz * _beishuVec.z;
                         _isActionNums = false;
                         playspeedSound();
                         SoundManager.getMe().shock();
