@@ -111,7 +111,7 @@ public class ChildPosEditor : MonoBehaviour
             i++;
         }
         i = 0;
-        int leve = DataManager.Instance.UserLevel;
+        int level = DataManager.Instance.UserLevel;
 
     }
     private void CreateRole(Transform parent, GameObject childPos)

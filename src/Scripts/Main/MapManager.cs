@@ -415,9 +415,9 @@ public class MapManager : MonoBehaviour
 
                 GameObject jiantouObj = PoolManager.GetPrefabs("jiantou");
                 jiantouObj.transform.position = jiantouVec3;
-                Vector3 jiaTou = Vector3.zero;
-                jiaTou.y = 180;
-                jiantouObj.transform.eulerAngles = jiaTou;
+                Vector3 jiantouAngles = Vector3.zero;
+                jiantouAngles.y = 180;
+                jiantouObj.transform.eulerAngles = jiantouAngles;
                 jiantouObj.transform.localScale = Vector3.one ;
 
                 JiantouArr.Add(jiantouObj);
