@@ -32,6 +32,7 @@ public class RoleController : MonoBehaviour
             return;
         }
 
+        LastAnimatorName = roleActionName;
         m_animator.Play(roleActionName);
     }
 
@@ -191,7 +192,7 @@ public class RoleController : MonoBehaviour
             {
                 float _endxy = Input.mousePosition.x - StartmousePosition.x;//结束滑动xy值
 
-                joyStickChange(_endxy > 0 ? -_huadongSpeedX : _huadongSpeedX  , _endxy > 0 ? -_huadongClimbSpeedX : _huadongClimbSpeedX);
+                joyStickChange(_endxy > 0 ? -_huadongSpeedX : _endxy < 0 ? _huadongSpeedX : 0, _endxy > 0 ? -_huadongClimbSpeedX : _endxy < 0 ? _huadongClimbSpeedX : 0);
             }
         }
     }

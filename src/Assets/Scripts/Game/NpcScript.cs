@@ -333,12 +333,12 @@ public class NpcScript : MonoBehaviour
 
     private void Update()
     {
-        if (_nowRoleState != RoleState.begin)
+        if (_nowRoleState != RoleState.begin && !_ending)
         {
             return;
         }
 
-        if (MapManager.getMe().MainRole)
+        if (MapManager.getMe().MainRole && !_ending)
         {
             if (this.transform.position.z + this.JudgeDistance < MapManager.getMe().MainRole.transform.position.z)
             {

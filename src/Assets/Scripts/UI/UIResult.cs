@@ -312,7 +312,7 @@ public class UIResult : MonoBehaviour
         {
             int id = i + 1;
             RoleCFG roleCFG = RoleCFG.dict[id];
-            if( roleCFG.id != DataManager.getMe().GetUserNowRole().id)
+            if( DataManager.getMe().GetUserHasRole(roleCFG.id) == null)
             {
                 roleCFGs.Add(roleCFG);
             }
