@@ -154,9 +154,10 @@ public class PlayTests
     {
         string prefs = Game.Prefs();
         Game.Play(prefs, Boot + Race + "click btn_win");
-        string kept = Game.Play(prefs, Boot + "show\nkey A+K 0.2");
+        string kept = Game.Play(prefs, Boot + "show");
         Assert.Contains("txt_gold: \"100\"", kept);
         Assert.Equal(2, DataManager.getMe().UserLevel);
+        Game.Play(prefs, Boot + "key A+K 0.2");
         string cleared = Game.Play(prefs, Boot + "show");
         Assert.Contains("txt_gold: \"0\"", cleared);
         Assert.Equal(1, DataManager.getMe().UserLevel);

@@ -876,8 +876,12 @@ public class MapManager : MonoBehaviour
 
         Vector3 mainRunPos = MainRole.transform.position;
 
-        if (tanse_baiLizi == null)
+        if (tanse_baiLizi == null || tanse_baiLizi.name != name)
         {
+            if (tanse_baiLizi != null)
+            {
+                PoolManager.RemovePrefabs(tanse_baiLizi);
+            }
             tanse_baiLizi = PoolManager.GetPrefabs(name);
 
         }

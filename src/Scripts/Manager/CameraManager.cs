@@ -36,7 +36,7 @@ public class CameraManager : MonoBehaviour
         m_disVector = ToolManager.StringToVector(GameCFG.dict[1].value);
         m_disVector = new Vector3(m_disVector.x/3 *2, m_disVector.y/3*2, m_disVector.z/3*2);
 
-        m_toVec = endPos - m_disVector;
+        m_toVec = endPos + m_disVector;
         m_toVec.x = endPos.x;
         transform.position = m_toVec;
 

@@ -401,6 +401,9 @@ public class DataManager : MonoBehaviour
         PlayerPrefs.DeleteKey(m_UserRoleAdInfoKey);
         PlayerPrefs.DeleteKey(m_UserBaseInfoKey);
         PlayerPrefs.DeleteKey(m_UserHasRoleInfoKey);
+        m_UserBaseInfo = null;
+        m_UserHasRoleInfoDic = null;
+        m_UserRoleAdInfoDic = null;
         Debug.Log("清理数据");
     }
 
