@@ -192,7 +192,7 @@ public class RoleController : MonoBehaviour
             {
                 float _endxy = Input.mousePosition.x - StartmousePosition.x;//结束滑动xy值
 
-                joyStickChange(_endxy > 0 ? -_huadongSpeedX : _endxy < 0 ? _huadongSpeedX : 0, _endxy > 0 ? -_huadongClimbSpeedX : _endxy < 0 ? _huadongClimbSpeedX : 0);
+                joyStickChange(-Math.Sign(_endxy) * _huadongSpeedX, -Math.Sign(_endxy) * _huadongClimbSpeedX);
             }
         }
     }
